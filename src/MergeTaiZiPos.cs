@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class MergeTaiZiPos : MonoBehaviour
+{
+    /// <summary>
+    /// Equals this slot's index in MergeManager.stageList.
+    /// </summary>
+    public int PosIndex;
+    public void OnActiveColler(bool isState)
+    {
+        GetComponent<BoxCollider>().enabled = isState;
+    }
+}
