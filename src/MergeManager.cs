@@ -226,12 +226,7 @@ public class MergeManager : MonoBehaviour
                     () =>
                     {
                         Debug.Log("自动合成完成");
-                        stageTL_list[_tuoluo_1.pos] += 1;
-                        _tuoluo_1.level += 1;
-                        _tuoluo_1.OnCreateTuoLuo(_tuoluo_1.level);
-                        // Resetting this lets AutoBattle launch the upgraded top again.
-                        _tuoluo_1.battleType = 0;//代表这个陀螺，没有发送出去
-                        OnDeleteTuoLuo(_tuoluo_2.pos);
+                        OnMergeTuoLuo(_tuoluo_1, _tuoluo_2);
                         isMergeComponent = true;//解锁下一个原件合成
 
                         //刷新显示的数据,要看第二个原件，是否小于现在
@@ -268,27 +263,7 @@ public class MergeManager : MonoBehaviour
                         //代表没有发送
                         if (item.Value.GetComponent<Mergeitem>().battleType == 0)
                         {
-                            InputManager.Instance.fireNumber += 1;
-                            // The target has a random x and z in [-1, 1] at a height of 1.5.
-                            Vector3 vect3 = new Vector3(Random.Range(-1f, 1f), 1.5f, Random.Range(-1f, 1f));
-                            int lv = item.Value.GetComponent<Mergeitem>().level;
-                            item.Value.GetComponent<Mergeitem>().battleType = 1;//代表发生了战斗
-                            //从这个棋盘中子，移动到，几米的空中
-                            GameObject tuoluo = new GameObject("tuoluo");
-                            tuoluo.transform.position = item.Value.GetComponent<Mergeitem>().actionPos;
-                            GameObject moveObj = Instantiate(Resources.Load<GameObject>("NewPrefabs/tuoluo" + lv));
-                            moveObj.transform.SetParent(tuoluo.transform);
-                            moveObj.transform.localPosition = Vector3.zero;
-                            tuoluo.AddComponent<TuoLuoItem>().Direction = vect3 - item.Value.GetComponent<Mergeitem>().actionPos;
-                            tuoluo.GetComponent<TuoLuoItem>().drag_level = lv;
-                            tuoluo.transform.DOMove(vect3, 0.3f).OnComplete(
-                                 () =>
-                                 {
-                                     // The link to the board top is set only once the 0.3 s flight
-                                     // ends.
-                                     tuoluo.GetComponent<TuoLuoItem>().tiziTuoLuo = item.Value;
-                                 }
-                            );
+                            OnFireTuoLuo(item.Value);
                             break;
                         }
                     }
@@ -300,5 +275,44 @@ public class MergeManager : MonoBehaviour
                 isAutoBattle = true;
             });
         }
+    }
+    /**
+     * 合成：_tuoluo_1 升一级，删除 _tuoluo_2
+     */
+    public void OnMergeTuoLuo(Mergeitem _tuoluo_1, Mergeitem _tuoluo_2)
+    {
+        stageTL_list[_tuoluo_1.pos] += 1;
+        _tuoluo_1.level += 1;
+        _tuoluo_1.OnCreateTuoLuo(_tuoluo_1.level);
+        // Resetting this lets AutoBattle launch the upgraded top again.
+        _tuoluo_1.battleType = 0;//代表这个陀螺，没有发送出去
+        OnDeleteTuoLuo(_tuoluo_2.pos);
+    }
+    /**
+     * 发射：棋盘上的陀螺复制一个飞到擂台
+     */
+    public void OnFireTuoLuo(GameObject tiziTuoLuo)
+    {
+        InputManager.Instance.fireNumber += 1;
+        // The target has a random x and z in [-1, 1] at a height of 1.5.
+        Vector3 vect3 = new Vector3(Random.Range(-1f, 1f), 1.5f, Random.Range(-1f, 1f));
+        int lv = tiziTuoLuo.GetComponent<Mergeitem>().level;
+        tiziTuoLuo.GetComponent<Mergeitem>().battleType = 1;//代表发生了战斗
+        //从这个棋盘中子，移动到，几米的空中
+        GameObject tuoluo = new GameObject("tuoluo");
+        tuoluo.transform.position = tiziTuoLuo.GetComponent<Mergeitem>().actionPos;
+        GameObject moveObj = Instantiate(Resources.Load<GameObject>("NewPrefabs/tuoluo" + lv));
+        moveObj.transform.SetParent(tuoluo.transform);
+        moveObj.transform.localPosition = Vector3.zero;
+        tuoluo.AddComponent<TuoLuoItem>().Direction = vect3 - tiziTuoLuo.GetComponent<Mergeitem>().actionPos;
+        tuoluo.GetComponent<TuoLuoItem>().drag_level = lv;
+        tuoluo.transform.DOMove(vect3, 0.3f).OnComplete(
+             () =>
+             {
+                 // The link to the board top is set only once the 0.3 s flight
+                 // ends.
+                 tuoluo.GetComponent<TuoLuoItem>().tiziTuoLuo = tiziTuoLuo;
+             }
+        );
     }
 }

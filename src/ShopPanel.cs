@@ -2,7 +2,6 @@ using System.Numerics;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
 using FairyGUI;
-using Spine.Unity;
 using DG.Tweening;
 
 /// <summary>

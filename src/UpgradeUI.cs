@@ -1,6 +1,5 @@
 using UnityEngine;
 using FairyGUI;
-using Spine.Unity;
 using DG.Tweening;
 using MoreMountains.NiceVibrations;
 
