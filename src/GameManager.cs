@@ -66,4 +66,12 @@ public class GameManager : MonoBehaviour
             audioSourceManager.ReadAudioState();
         }
     }
+
+    /// <summary>
+    /// Saves the time of leaving, so offline income counts only the time away.
+    /// </summary>
+    void OnApplicationQuit()
+    {
+        DataManager.OnUpdateOfflineTime();
+    }
 }

@@ -186,7 +186,7 @@ namespace FairyGUI
             get => _icon;
             set { _icon = value; if (GetChild("icon") is GLoader l) l.url = value; }
         }
-        internal override string Value => isCheck ? title + (selected ? " [selected]" : " [not selected]") : title;
+        internal override string Value => isCheck ? (selected ? "selected" : "not selected") : title;
     }
 
     public class GProgressBar : GComponent

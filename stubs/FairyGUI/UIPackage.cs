@@ -177,8 +177,10 @@ namespace FairyGUI
             var sb = new StringBuilder();
             void Walk(GObject o, int depth)
             {
-                if (!o.visible || o.isDisposed) return;
-                sb.Append(' ', depth * 2).Append(o.resourceURL ?? o.name);
+                if (!o.visible || o.isDisposed || (o.name == "title" && o.parent is GButton)) return;
+                if (o is Window w) { Walk(w.contentPane, depth); return; }
+                sb.Append(' ', depth * 2).Append(o.name);
+                if (o.resourceURL != null) sb.Append(" <").Append(o.resourceURL).Append('>');
                 if (!string.IsNullOrEmpty(o.Value)) sb.Append(" = ").Append(o.Value);
                 if (!o.enabled) sb.Append(" (disabled)");
                 if (o is GComponent c)
