@@ -194,6 +194,8 @@ public partial class MainPanel : BasePanel
                 {
                     OnGetGold(-DataManager.OnGetTuoLuoBuyGold(num_level));
                     DataManager.OnUpdateTuoLuoBuyNumber(num_level);
+                    // The label shows the price after this purchase.
+                    GetBuyinfo();
                 }
                 else if (state != 0)
                 {
