@@ -22,6 +22,7 @@ public static class Program
         Host.LoadScene("EnterGame");
         Scrollbar bar = GameObject.Find("Scrollbar").GetComponent<Scrollbar>();
         while (GameManager.Instance == null && Time.time < 30f) Host.Frame();
+        Host.Frame();
         Debug.Log("loading bar " + bar.size.ToString("0.00", CultureInfo.InvariantCulture));
 
         string line;
@@ -66,10 +67,10 @@ public static class Program
         }
         board.AddComponent<MergeManager>();
         Box("Cube", new Vector3(0, -0.5f, 0), new Vector3(3, 1, 3), false);
-        Box("wall", new Vector3(-1.75f, 2, 0), new Vector3(0.5f, 4, 4), false);
-        Box("wall", new Vector3(1.75f, 2, 0), new Vector3(0.5f, 4, 4), false);
-        Box("wall", new Vector3(0, 2, -1.75f), new Vector3(4, 4, 0.5f), false);
-        Box("wall", new Vector3(0, 2, 1.75f), new Vector3(4, 4, 0.5f), false);
+        Box("wall", new Vector3(-1.25f, 2, 0), new Vector3(0.5f, 4, 3), false);
+        Box("wall", new Vector3(1.25f, 2, 0), new Vector3(0.5f, 4, 3), false);
+        Box("wall", new Vector3(0, 2, -1.25f), new Vector3(3, 4, 0.5f), false);
+        Box("wall", new Vector3(0, 2, 1.25f), new Vector3(3, 4, 0.5f), false);
         Box("pengzhuang", new Vector3(0, 1, 0), new Vector3(3, 2, 3), true);
         Box("lajitong", new Vector3(2.5f, 0.5f, -4), new Vector3(1, 1, 1), true);
         new GameObject("AdsManager").AddComponent<AdsManager>();
@@ -123,7 +124,7 @@ public static class Program
     {
         Console.Write(Stage.Dump());
         Console.WriteLine("board: " + string.Join(" ", MergeManager.instance.stageTL_list));
-        Console.WriteLine("boss: level " + PlayerPrefs.GetInt(DataEvents.Data_boss_level) + " health " + PlayerPrefs.GetFloat(DataEvents.Data_boss_blood).ToString(CultureInfo.InvariantCulture));
+        Console.WriteLine("boss: level " + PlayerPrefs.GetInt(DataEvents.Data_boss_level) + " health " + PlayerPrefs.GetFloat(DataEvents.Data_boss_blood).ToString(CultureInfo.InvariantCulture) + " fighting " + Host.AllObjects().Count(g => g.GetComponent<TuoLuoItem>() != null));
         Console.WriteLine("gold: " + PlayerPrefs.GetString(DataEvents.Data_Totol_Gold) + " diamonds: " + PlayerPrefs.GetInt(DataEvents.Data_Totol_Diamond));
     }
 }

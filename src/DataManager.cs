@@ -356,11 +356,11 @@ public class DataManager
     /// <returns></returns>
     public static float OnGetBossTotalBlood(int level)
     {
-        // Above level 1000 health grows 5 percent per level on top of that level's config entry,
-        // e.g. level 1010 is about 1.63× Blood.
+        // Above level 1000 health grows 5 percent per level on top of the last config entry
+        // (1000), e.g. level 1010 is about 1.63× its Blood.
         if(level>1000)
         {
-            return cfg_bossdata[level].Blood * Mathf.Pow(1.05f, level - 1000);
+            return cfg_bossdata[1000].Blood * Mathf.Pow(1.05f, level - 1000);
 
         }
         else

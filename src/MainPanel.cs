@@ -150,10 +150,12 @@ public partial class MainPanel : BasePanel
         {         
             // Shows remaining auto-merge seconds, truncated; blank once the timer reaches 0.
             btn_auto.title = ((int)MergeManager.instance.merge_time) + "";
+            isAutoMerge = true;
         }
         else
         {
             btn_auto.title = "";
+            isAutoMerge = false;
         }
         
         if (Input.GetKeyDown(KeyCode.G))
