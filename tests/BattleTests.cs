@@ -4,19 +4,9 @@ using Xunit;
 
 public class BattleTests
 {
-    private const string SendThree = "drag 0 pengzhuang;drag 1 pengzhuang;drag 2 pengzhuang;";
+    internal const string SendThree = "drag 0 pengzhuang;drag 1 pengzhuang;drag 2 pengzhuang;";
 
-    private static PlayerRun WithPrefs(System.Action<System.Text.Json.Nodes.JsonObject> edit)
-    {
-        var player = new PlayerRun();
-        player.Run("");
-        var prefs = player.ReadPrefs();
-        edit(prefs);
-        player.WritePrefs(prefs);
-        return player;
-    }
-
-    private static void SixthLevelTops(System.Text.Json.Nodes.JsonObject prefs)
+    internal static void SixthLevelTops(System.Text.Json.Nodes.JsonObject prefs)
     {
         for (int i = 0; i < 3; i++) prefs["Data_TL_" + i] = "6#0";
     }
@@ -43,7 +33,7 @@ public class BattleTests
     [Fact]
     public void BeatingALevelRaisesItFillsTheBoxOpensEveryThirdRewardAndBringsTheNextBoss()
     {
-        var player = WithPrefs(p => { p["Data_boss_level"] = 3; SixthLevelTops(p); });
+        var player = PlayerRun.WithPrefs(p => { p["Data_boss_level"] = 3; SixthLevelTops(p); });
         player.Run(SendThree + "wait 16");
         var prefs = player.ReadPrefs();
         int level = (int)prefs["Data_boss_level"];
@@ -56,12 +46,12 @@ public class BattleTests
     [Fact]
     public void BossRulesRewardOnlyEveryThirdLevelAndGrowPastTheLastRow()
     {
-        var second = WithPrefs(p => { p["Data_boss_level"] = 2; SixthLevelTops(p); });
+        var second = PlayerRun.WithPrefs(p => { p["Data_boss_level"] = 2; SixthLevelTops(p); });
         second.Run(SendThree + "wait 10");
         Assert.True((int)second.ReadPrefs()["Data_boss_level"] >= 3);
         Assert.False(second.ReadPrefs().ContainsKey("Data_today_level_2"));
 
-        var past = WithPrefs(p => p["Data_boss_level"] = 1001);
+        var past = PlayerRun.WithPrefs(p => p["Data_boss_level"] = 1001);
         string shown = past.Run("show");
         float row1000 = 45 * (float)System.Math.Pow(1000, 1.5);
         float health = float.Parse(Regex.Match(shown, @"health (\S+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
@@ -71,7 +61,7 @@ public class BattleTests
     [Fact]
     public void AutoMergeForTenDiamondsCountsDownMergesPairsAndSendsTops()
     {
-        var player = WithPrefs(p => { p["Data_Totol_Diamond"] = 25; for (int i = 1; i < 4; i++) p["Data_TL_" + i] = "1#0"; });
+        var player = PlayerRun.WithPrefs(p => { p["Data_Totol_Diamond"] = 25; for (int i = 1; i < 4; i++) p["Data_TL_" + i] = "1#0"; });
         string shown = player.Run("click btn_auto;click btn_speed;wait 3;show");
         Assert.Contains("diamonds: 15", shown);
         Assert.Matches(@"btn_auto = 5[0-9]", shown);
@@ -82,7 +72,7 @@ public class BattleTests
     [Fact]
     public void AutoMergeIsRefusedWhenShortOfDiamondsAndWhileItRunsButAnAdStartsIt()
     {
-        var player = WithPrefs(p => p["Data_Totol_Diamond"] = 5);
+        var player = PlayerRun.WithPrefs(p => p["Data_Totol_Diamond"] = 5);
         string shown = player.Run("click btn_auto;click btn_speed;click btn_ads;wait 1;click btn_auto;show");
         Assert.Contains("disabled: btn_speed", shown);
         Assert.Contains("diamonds: 5", shown);
@@ -94,7 +84,7 @@ public class BattleTests
     [Fact]
     public void DiamondBoxPaysOnceOrFiveTimesByAdAndHides()
     {
-        var player = WithPrefs(p => p["Data_boss_box_diamond"] = 4);
+        var player = PlayerRun.WithPrefs(p => p["Data_boss_box_diamond"] = 4);
         string shown = player.Run("click btn_box;click btn_get;wait 2;show");
         Assert.Contains("diamonds: 4", shown);
         Assert.DoesNotContain("btn_box", shown);

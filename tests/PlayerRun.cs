@@ -10,7 +10,8 @@ public class PlayerRun
     public readonly string Prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
     public string Log;
 
-    public string Run(string commands, string rewarded = "1")
+    /// <summary>Types the commands (';' between them), waits pauseMs of real time, quits.</summary>
+    public string Run(string commands, string rewarded = "1", int pauseMs = 0)
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
         {
@@ -21,13 +22,27 @@ public class PlayerRun
         start.Environment["GAME_PREFS"] = Prefs;
         start.Environment["HFMOB_REWARDED"] = rewarded;
         using var process = Process.Start(start);
-        process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
+        process.StandardInput.Write(commands.Replace(";", "\n") + "\n");
+        process.StandardInput.Flush();
+        System.Threading.Thread.Sleep(pauseMs);
+        process.StandardInput.Write("quit\n");
         process.StandardInput.Close();
         var log = process.StandardError.ReadToEndAsync();
         string shown = process.StandardOutput.ReadToEnd();
         process.WaitForExit();
         Log = log.Result;
         return shown;
+    }
+
+    /// <summary>A started game whose saved prefs are then edited.</summary>
+    public static PlayerRun WithPrefs(Action<JsonObject> edit)
+    {
+        var player = new PlayerRun();
+        player.Run("");
+        var prefs = player.ReadPrefs();
+        edit(prefs);
+        player.WritePrefs(prefs);
+        return player;
     }
 
     public JsonObject ReadPrefs() => JsonNode.Parse(File.ReadAllText(Prefs)).AsObject();
