@@ -2,7 +2,7 @@ using FairyGUI;
 using UnityEngine;
 
 /// <summary>
-/// Moves the guide loader onto the guide button when P is pressed; only the loader is fetched in
+/// Moves the guide loader onto the guide button when P is pressed; both are fetched in
 /// construction.
 /// </summary>
 public class GuideLayerUI : GComponent
@@ -13,6 +13,7 @@ public class GuideLayerUI : GComponent
     {
         
         gcom_guide = GetChild("guide_load").asLoader;
+        guide_btn = GetChild("guide_btn").asButton;
     }
 
     protected override void OnUpdate()

@@ -27,6 +27,7 @@ public class UIManager
 		// OnOpenGuide relies on.
 		loadTipBoxUI();
 		loadGuideLayer();
+		loadMainMergeItem();
     }
 	
 	private void loadTipBoxUI()
@@ -39,6 +40,12 @@ public class UIManager
 	{
 		UIPackage.AddPackage("UI/GuideLayerUI");
 		UIObjectFactory.SetPackageItemExtension("ui://GuideLayerUI/Main", typeof(GuideLayerUI));
+	}
+	
+	private void loadMainMergeItem()
+	{
+		UIPackage.AddPackage("UI/MainUI");
+		UIObjectFactory.SetPackageItemExtension("ui://MainUI/merge_item", typeof(MainMergeItem));
 	}
 	
 	public void OnOpenGuide(GButton guideBtn,bool ishave,GuidePos enumpos,string Data)
