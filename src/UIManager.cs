@@ -23,7 +23,7 @@ public class UIManager
     public UIManager()
     {
         UIPanelDict = new Dictionary<UIPanelType, BasePanel>();
-		// Both extensions are registered before any CreateObject of those URLs, which the cast in
+		// The extensions are registered before any CreateObject of those URLs, which the cast in
 		// OnOpenGuide relies on.
 		loadTipBoxUI();
 		loadGuideLayer();

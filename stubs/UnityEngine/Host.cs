@@ -143,13 +143,6 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Debug.LogError(e.InnerException); return null; }
         }
 
-        internal static IEnumerable<FieldInfo> Fields(Type type)
-        {
-            for (var t = type; t != null && t != typeof(Component); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    yield return f;
-        }
-
         internal static void DestroyLater(Object obj, float t) => destroys.Add((obj, Time.time + t));
 
         internal static void DestroyNow(Object obj)

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -30,7 +29,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static Object Instantiate(Object original)
         {
-            if (original is GameObject go) return go.Clone(null, new Dictionary<Object, Object>());
+            if (original is GameObject go) return go.Clone(null);
             return original.Copy();
         }
         public static void Destroy(Object obj, float t = 0f) => Host.DestroyLater(obj, t);
@@ -99,11 +98,11 @@ namespace UnityEngine
             return Host.AllObjects().FirstOrDefault(g => g.name == path && g.activeInHierarchy);
         }
 
-        internal GameObject Clone(Transform parent, Dictionary<Object, Object> map)
+        /// <summary>Copies the object, its children and its components (fields copied), then
+        /// wakes the copy.</summary>
+        internal GameObject Clone(Transform parent)
         {
-            var copy = new GameObject(name.EndsWith("(Clone)") || parent != null ? name : name + "(Clone)") { tag = tag, active = active, asset = true };
-            map[this] = copy;
-            map[transform] = copy.transform;
+            var copy = new GameObject(parent != null ? name : name + "(Clone)") { tag = tag, active = active, asset = true };
             copy.transform.localPosition = transform.localPosition;
             copy.transform.localScale = transform.localScale;
             copy.transform.localEulerAngles = transform.localEulerAngles;
@@ -112,20 +111,13 @@ namespace UnityEngine
             {
                 var cc = (Component)c.Copy();
                 cc.gameObject = copy;
-                cc.Reset();
+                cc.awoken = cc.started = false;
                 copy.components.Add(cc);
-                map[c] = cc;
             }
-            foreach (var child in transform.children) child.gameObject.Clone(copy.transform, map);
+            foreach (var child in transform.children) child.gameObject.Clone(copy.transform);
             if (parent == null)
             {
-                foreach (var g in copy.SelfAndDescendants())
-                {
-                    foreach (var c in g.components)
-                        foreach (var f in Host.Fields(c.GetType()))
-                            if (f.GetValue(c) is Object o && map.TryGetValue(o, out var to)) f.SetValue(c, to);
-                    g.asset = false;
-                }
+                foreach (var g in copy.SelfAndDescendants()) g.asset = false;
                 if (copy.activeInHierarchy) Host.Wake(copy);
             }
             return copy;
@@ -148,7 +140,6 @@ namespace UnityEngine
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        internal virtual void Reset() { awoken = started = false; }
     }
 
     public class Behaviour : Component
