@@ -114,7 +114,6 @@ namespace FairyGUI
     public class Controller
     {
         public string name;
-        public int pageCount = 2;
         public int selectedIndex;
     }
 

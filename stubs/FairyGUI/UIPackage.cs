@@ -61,7 +61,7 @@ namespace FairyGUI
                 foreach (var c in e.Elements())
                 {
                     string cname = (string)c.Attribute("name");
-                    if (c.Name.LocalName == "controller") com.controllers.Add(new Controller { name = cname, pageCount = (int?)c.Attribute("pages") ?? 2 });
+                    if (c.Name.LocalName == "controller") com.controllers.Add(new Controller { name = cname });
                     else if (c.Name.LocalName == "transition") com.transitions.Add(new Transition { name = cname, duration = (float?)c.Attribute("duration") ?? 0.3f });
                     else com.AddChild(Build(c, pkg));
                 }
@@ -86,7 +86,6 @@ namespace FairyGUI
     {
         public float x, y, z;
         public Vector2 vec2 => new Vector2(x, y);
-        public Vector3 vec3 => new Vector3(x, y, z);
     }
 
     public class GTweener
