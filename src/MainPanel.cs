@@ -177,10 +177,10 @@ public partial class MainPanel : BasePanel
 
     /// <summary>
     /// state 1 pays gold, 2 pays diamonds, 0 is free (ad reward). level below 0 means the level
-    /// GetBuyinfo offers. The unit is created before payment, so a short balance still yields the
-    /// unit.
+    /// GetBuyinfo offers. The unit is created only once paid, so a short balance or a locked row
+    /// (any other state) yields nothing; returns whether a unit was bought.
     /// </summary>
-    public void BuyTuoLuo(int level,int state,int diamond) {
+    public bool BuyTuoLuo(int level,int state,int diamond) {
 
         if (MergeManager.instance.isCheckPos() >= 0)
         {
@@ -191,7 +191,6 @@ public partial class MainPanel : BasePanel
 
             if (leftlevel > 0)
             {
-                MergeManager.instance.OnCreateTuoLuo(leftlevel, 1, 0);
                 if (state==1&&glod >= DataManager.OnGetTuoLuoBuyGold(num_level))
                 {
                     OnGetGold(-DataManager.OnGetTuoLuoBuyGold(num_level));
@@ -201,19 +200,22 @@ public partial class MainPanel : BasePanel
                 }
                 else if (state != 0)
                 {
-                   if(state==2) if ( DataManager.OnChangeDiamond(0) >= diamond)
+                   if(state==2 && DataManager.OnChangeDiamond(0) >= diamond)
                     {
                         OnGetDiamond(-diamond);
 
                     }
+                   else return false;
                 }
-
+                MergeManager.instance.OnCreateTuoLuo(leftlevel, 1, 0);
+                return true;
             }
         }
         else {
 
             OnSendTipBoxUI("机甲位置已满");
         }
+        return false;
     }
 
     /// <summary>

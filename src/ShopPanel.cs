@@ -118,8 +118,8 @@ public class ShopPanel : BasePanel
                 }
                 else
                 {
-                    OnSendTipBoxUI("购买成功");
-                    MainPanel.Instace.BuyTuoLuo(_tuoluoId - 1000, c_state.selectedIndex, _tuoLuoBase.Diamond);
+                    if (MainPanel.Instace.BuyTuoLuo(_tuoluoId - 1000, c_state.selectedIndex, _tuoLuoBase.Diamond))
+                        OnSendTipBoxUI("购买成功");
                     list_shops.RefreshVirtualList();
                     OnUpdataMoney(0.1f);
 
