@@ -244,9 +244,11 @@ public class BossItem : MonoBehaviour
         // object must carry a TuoLuoItem.
         int drag_level = other.gameObject.GetComponent<TuoLuoItem>().drag_level + 1000;
         MainPanel.Instace.OnUpdataBossBlood(DataManager.cgf_tuoluobase[drag_level].Attack);
-        // Victory only once stored health is strictly below zero.
+        // Victory only once stored health is strictly below zero. The dying boss turns its
+        // collider off, so contacts in the 0.26 s before it is destroyed count no more kills.
         if (PlayerPrefs.GetFloat(DataEvents.Data_boss_blood) < 0)
         {
+            GetComponent<SphereCollider>().enabled = false;
             GameObject shengli = (GameObject)Instantiate(Resources.Load(ResPath.shengli));
             shengli.transform.localPosition = Vector3.zero;
             Destroy(shengli, 3);

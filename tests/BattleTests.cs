@@ -44,6 +44,19 @@ public class BattleTests
     }
 
     [Fact]
+    public void ABossDiesOnceHoweverManyTopsHitItBeforeItIsGone()
+    {
+        var player = PlayerRun.WithPrefs(p => { for (int i = 0; i < 12; i++) p["Data_TL_" + i] = "15#0"; });
+        string sendAll = string.Concat(Enumerable.Range(0, 12).Select(i => $"drag {i} pengzhuang;"));
+        string shown = player.Run(sendAll + "wait 1;show;wait 10;" + sendAll + "wait 10;" + sendAll + "wait 10");
+        Assert.Contains("boss: level 2", shown);
+        Assert.Contains("btn_box = 2", shown);
+        string[] lives = player.Log.Split("boss name =");
+        Assert.True(lives.Length > 4);
+        Assert.All(lives, life => Assert.True(Count(life, "boss  die") <= 1));
+    }
+
+    [Fact]
     public void BossRulesRewardOnlyEveryThirdLevelAndGrowPastTheLastRow()
     {
         var second = PlayerRun.WithPrefs(p => { p["Data_boss_level"] = 2; SixthLevelTops(p); });
