@@ -28,8 +28,9 @@ public class MainMergeItem : GButton
     public void OnSetFire(bool _isfire)
     {
      
-        // Flag 1 marks the fire as active; OnJumpMoney clears it to 0 when the timer runs out.
-        PlayerPrefs.SetString(name, this.title + "#1");
+        // The flag follows _isfire: 1 marks the fire as active, 0 lets OnJumpMoney keep it out; it
+        // clears 1 to 0 when the timer runs out.
+        PlayerPrefs.SetString(name, this.title + (_isfire ? "#1" : "#0"));
 
         GetChild("fire").visible = _isfire;
         jumpTime = DataManager.JUMP_MONEY_TIME;

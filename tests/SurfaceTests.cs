@@ -58,6 +58,10 @@ public class SurfaceTests
         Host.Run(DataManager.JUMP_MONEY_TIME);
         Assert.False(item.GetChild("fire").visible);
         Assert.Equal("3#0", PlayerPrefs.GetString(item.name));
+        item.OnSetFire(false);
+        Host.Frame();
+        Assert.False(item.GetChild("fire").visible);
+        Assert.Equal("3#0", PlayerPrefs.GetString(item.name));
         item.Dispose();
     }
 
