@@ -190,15 +190,15 @@ public class MergeManager : MonoBehaviour
             GameObject tuoluo_1 = null;
             GameObject tuoluo_2 = null;
             bool state = false;
-            // Picks the first pair i<j with the same positive level. Once one is found, the outer
-            // loop still runs but skips the search.
+            // Picks the first pair i<j with the same positive level below TUOLUO_MAX_LEVEL. Once one
+            // is found, the outer loop still runs but skips the search.
             for (int i = 0; i < stageTL_list.Count; i++)
             {
                 if (state == false)
                 {
                     for (int j = i + 1; j < stageTL_list.Count; j++)
                     {
-                        if (stageTL_list[i] > 0 && stageTL_list[i] == stageTL_list[j])
+                        if (stageTL_list[i] > 0 && stageTL_list[i] < DataManager.TUOLUO_MAX_LEVEL && stageTL_list[i] == stageTL_list[j])
                         {
                             Debug.Log("可以自动合成=" + i + "   " + j);
                             tuoluo_1 = dic_tuoluo[i];
