@@ -173,8 +173,8 @@ public class AdsManager : MonoBehaviour
     private void OnRewardedVideoComplete(bool success)
     {
         Debug.Log("[激励]广告完成，领取奖励结果: " + success);
-        // Runs whether success is true or false. The message is broadcast and the count raised
-        // either way.
+        // A video closed early or failed gives no reward, raises no count and tracks nothing.
+        if (!success) return;
         Messenger.Broadcast(event_reward);
         // GetInt returns 0 for a missing key, so the first completed video stores 1.
         int FancyMobADs_number = PlayerPrefs.GetInt(DataEvents.Data_ads_number) + 1;

@@ -108,7 +108,7 @@ public class BossItem : MonoBehaviour
                 {
                     SphereCollider sc = GetComponent<SphereCollider>();
                     isFireMax = true;
-                    GTween.To(sc.radius, 0.2f, 2.5f).OnUpdate((GTweener tweener) =>
+                    GTween.To(sc.radius, 2.5f, 0.2f).OnUpdate((GTweener tweener) =>
                     {
                         if (this != null && sc)
                         {

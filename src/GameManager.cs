@@ -38,6 +38,7 @@ public class GameManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         FairyGUI.UIPackage.AddPackage("UI/Res_Common");

@@ -12,7 +12,7 @@ public class MergeManager : MonoBehaviour
 {
     public static MergeManager instance;
     public GameObject dragObject;//水平拖拽小球
-    public bool isMergeComponent;
+    public bool isMergeComponent = true;
 
     public bool isAutoBattle;
     public float merge_time;
@@ -80,7 +80,6 @@ public class MergeManager : MonoBehaviour
    */
     public void OnAutoMergeFire()
     {
-        isMergeComponent = true;
         isAutoBattle = true;
         merge_time = DataManager.AUTO_MERGE_TIME;
     }
@@ -97,6 +96,7 @@ public class MergeManager : MonoBehaviour
             dic_tuoluo.Remove(randomnumber);
             stageTL_list[randomnumber] = 0;
             stageList[randomnumber].GetComponent<BoxCollider>().enabled = true;
+            PlayerPrefs.SetString(DataEvents.Data_TL_ + randomnumber, 0 + "#" + 0);//存储数据
         }
         else
         {
@@ -182,8 +182,8 @@ public class MergeManager : MonoBehaviour
      */
     public void AutoMergeTuoLuo()
     {
-        // The flag acts as a lock. It is cleared while a merge tween runs and set again on
-        // completion, so only one merge runs at a time.
+        // The flag acts as a lock. It starts open, is cleared while a merge tween runs and set
+        // again on completion, so only one merge runs at a time, however often auto merge starts.
         if (isMergeComponent)
         {
             isMergeComponent = false;

@@ -41,7 +41,7 @@ public class ResPath
     public static readonly string shengli = effectPath + "shengli";// 胜利
 
     //boss攻击
-    public static readonly string boss_da = effectPath + "boss_robat" + Random.Range(1, 5);
+    public static string boss_da => effectPath + "boss_robat" + Random.Range(1, 5);
     //宝箱
     public static readonly string baoxiang = effectPath + "baoxiang";
     //合成
@@ -51,7 +51,7 @@ public class ResPath
     //金币回收
     public static readonly string jinbihuishou = effectPath + "jinbihuishou";
     //子弹碰撞火华
-    public static readonly string pengzhuang_huohua = effectPath + "pengzhuang_huohua" + Random.Range(1, 5);
+    public static string pengzhuang_huohua => effectPath + "pengzhuang_huohua" + Random.Range(1, 5);
     /// <summary>
     /// 我方脱位
     /// </summary>

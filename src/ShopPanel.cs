@@ -15,7 +15,8 @@ public class ShopPanel : BasePanel
     //列表相关
     private int merge_max=0;//用户当前最大层数
     /// <summary>
-    /// Id in the 1000-based config range; set on each show to a random value from 1002 to 1004.
+    /// Id in the 1000-based config range; set on each show to a random value from 1002 to 1004,
+    /// and to the ad row's id when its ad is started.
     /// </summary>
     private int ads_tuoluoId=0;//广告购买的机甲
     public ShopPanel(string packageName, UIPanelType uiPanelTypeype, UIManager uiManager) : base(packageName, uiPanelTypeype, uiManager)
@@ -112,8 +113,9 @@ public class ShopPanel : BasePanel
                 //是否是钻石购买 0-看广告 1-加1级 2-钻石购买 3-锁定（待达到条件解锁）
                 if (c_state.selectedIndex == 0)
                 {
-                    // Ad purchases finish in OnAdsFinishTuoLuo, which buys ads_tuoluoId, not
-                    // necessarily this row's id.
+                    // Ad purchases finish in OnAdsFinishTuoLuo, which buys ads_tuoluoId, set here to
+                    // this row's id.
+                    ads_tuoluoId = _tuoluoId;
                     AdsManager.Instance.GameShowReward(DataEvents.Event_ads_shop_item);
                 }
                 else

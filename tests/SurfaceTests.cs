@@ -3,7 +3,8 @@ using FairyGUI;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The parts a caller reaches directly: the guide overlay, MainMergeItem, the masks.</summary>
+/// <summary>The parts a caller reaches directly: the guide overlay, MainMergeItem, the masks, and
+/// the boss's collider, which no print shows.</summary>
 public class SurfaceTests
 {
     private static GObject[] OnRoot() => Enumerable.Range(0, GRoot.inst.numChildren).Select(GRoot.inst.GetChildAt).ToArray();
@@ -63,6 +64,22 @@ public class SurfaceTests
         Assert.False(item.GetChild("fire").visible);
         Assert.Equal("3#0", PlayerPrefs.GetString(item.name));
         item.Dispose();
+    }
+
+    [Fact]
+    public void BossSpecialAttackGrowsItsColliderToTwoAndAHalfForAFifthOfASecond()
+    {
+        new UIManager();
+        var boss = new GameObject("boss");
+        SphereCollider sc = boss.AddComponent<SphereCollider>();
+        sc.radius = 0.1f;
+        boss.AddComponent<BossItem>().bossbase = new JsonConfigs.BossBase();
+        Host.Run(10.2f);
+        Assert.True(sc.radius > 1f);
+        Host.Run(0.2f);
+        Assert.Equal(0.1f, sc.radius);
+        Object.Destroy(boss);
+        Host.Frame();
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for the HF.Mob ad SDK: there is no ad service here. Every ad reports available and
 // showing one is a log line; a rewarded video calls back with success at once. The static switch
 // rewardedVideoAvailable (env HFMOB_REWARDED=0 sets it off at start) makes rewarded videos
-// unavailable.
+// unavailable; rewardedVideoCompletes (env HFMOB_REWARDED=closed sets it off) makes them call back
+// as closed early.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -11,6 +12,7 @@ namespace HF.Mob
     public static class HFMob
     {
         public static bool rewardedVideoAvailable = Environment.GetEnvironmentVariable("HFMOB_REWARDED") != "0";
+        public static bool rewardedVideoCompletes = Environment.GetEnvironmentVariable("HFMOB_REWARDED") != "closed";
 
         public static void Init(Action onInitialized) => onInitialized?.Invoke();
         public static bool IsAdsServiceEnabled() => true;
@@ -20,7 +22,7 @@ namespace HF.Mob
         public static void ShowRewardedVideoAd(int slot, Action<bool> onComplete)
         {
             Debug.Log("ad: rewarded video " + slot);
-            onComplete?.Invoke(true);
+            onComplete?.Invoke(rewardedVideoCompletes);
         }
         public static bool IsInterstitialAdAvailable() => true;
         public static void ShowInterstitialAd(Action onClosed) => Debug.Log("ad: interstitial");
