@@ -28,6 +28,11 @@ public class BattleTests
         Assert.True(long.Parse((string)prefs["Data_Totol_Gold"]) > 256);
         Assert.Contains("vibrate", player.Log);
         Assert.Contains("audio play zhaohuan", player.Log);
+
+        prefs["Data_boss_level"] = 100;
+        player.WritePrefs(prefs);
+        player.Run("wait 12;" + SendThree + "wait 10");
+        Assert.True((float)player.ReadPrefs()["Data_boss_blood"] < 45000, "tops sent after the boss's special attack still hit it");
     }
 
     [Fact]
