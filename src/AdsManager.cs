@@ -46,7 +46,7 @@ public class AdsManager : MonoBehaviour
         else
         {
             Debug.Log("广告不可用");
-            MainPanel.Instace.OnSendTipBoxUI("广告未加载");
+            MainPanel.Instance.OnSendTipBoxUI("广告未加载");
         }
     }
     /// <summary>

@@ -7,11 +7,11 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class AutoUI : BasePanel
 {
-    public AutoUI(string packageName, UIPanelType uiPanelTypeype, UIManager uiManager) : base(packageName, uiPanelTypeype, uiManager)
+    public AutoUI(string packageName, UIPanelType uiPanelType, UIManager uiManager) : base(packageName, uiPanelType, uiManager)
     {
     }
 
-    protected override void OnInitPannel()
+    protected override void OnInitPanel()
     {
         base.contentPane.GetChild("btn_diamond").onClick.Add(() =>
         {
@@ -28,12 +28,12 @@ public class AutoUI : BasePanel
         contentPane.GetChild("btn_speed").onClick.Add(() =>
         {
             // Refused while auto-merge runs. OnChangeDiamond(0) serves as a balance read.
-            if (!MainPanel.Instace.isAutoMerge)
+            if (!MainPanel.Instance.isAutoMerge)
             {
                 if (DataManager.OnChangeDiamond(0) >= DataManager.AUTO_BUY_DIAMOND)
                 {
                     // Diamonds are deducted before auto-merge starts.
-                    MainPanel.Instace.OnGetDiamond(-DataManager.AUTO_BUY_DIAMOND);
+                    MainPanel.Instance.OnGetDiamond(-DataManager.AUTO_BUY_DIAMOND);
                     OnAutoMerge(-DataManager.AUTO_BUY_DIAMOND);
                 }
                 else{Debug.Log("钻石不够");}
@@ -59,14 +59,14 @@ public class AutoUI : BasePanel
         MergeManager.instance.OnAutoMergeFire();
         this.ToOtherPanel(UIPanelType.MainUI);
         // The label refreshes 0.1 s later so it shows the balance after deduction.
-        OnUpdataMoney(0.1f);
+        OnUpdateMoney(0.1f);
     }
 
     protected override void OnShown()
     {
         // Rechecked on every show, so the button is disabled while the balance is short.
         contentPane.GetChild("btn_speed").enabled = DataManager.OnChangeDiamond(0) >= DataManager.AUTO_BUY_DIAMOND;
-        OnUpdataMoney(0);
+        OnUpdateMoney(0);
         OnScaleShow();
         OnTop();
         AdsManager.Instance.UI_ShowBanner();
@@ -77,7 +77,7 @@ public class AutoUI : BasePanel
         AdsManager.Instance.UI_HideBanner();
     }
 
-    public void OnUpdataMoney(float _time)
+    public void OnUpdateMoney(float _time)
     {
         GTween.DelayedCall(_time).OnComplete(() =>
         {

@@ -9,10 +9,10 @@ public class BasePanel : Window
     protected UIManager uiManager;
     public UIPanelType uiPanelType;
 
-    public BasePanel(string packageName, UIPanelType uiPanelTypeype, UIManager uiManager)
+    public BasePanel(string packageName, UIPanelType uiPanelType, UIManager uiManager)
     {
         this.uiManager = uiManager;
-        this.uiPanelType = uiPanelTypeype;
+        this.uiPanelType = uiPanelType;
         UIPackage.AddPackage("UI/" + packageName);
         contentPane = UIPackage.CreateObject(packageName, "Main").asCom;
     }
@@ -22,10 +22,10 @@ public class BasePanel : Window
     /// </summary>
     protected override void OnInit()
     {
-        OnInitPannel();
+        OnInitPanel();
     }
 
-    protected virtual void OnInitPannel()
+    protected virtual void OnInitPanel()
     {
     }
 

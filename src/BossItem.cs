@@ -23,7 +23,7 @@ public class BossItem : MonoBehaviour
 
     private bool isFireMax;
 
-    private GameObject dazhao_efeect; //大招触发特效
+    private GameObject dazhao_effect; //大招触发特效
 
     private GameObject tuoluo_s; //托罗陀
 
@@ -71,15 +71,15 @@ public class BossItem : MonoBehaviour
         if (this != null)
         {
             // The effect is created once and reactivated on later attacks.
-            if (dazhao_efeect == null)
+            if (dazhao_effect == null)
             {
-                dazhao_efeect = (GameObject)Instantiate(Resources.Load(ResPath.boss_da));
-                dazhao_efeect.transform.SetParent(transform);
-                dazhao_efeect.transform.localPosition = Vector3.zero;
+                dazhao_effect = (GameObject)Instantiate(Resources.Load(ResPath.boss_da));
+                dazhao_effect.transform.SetParent(transform);
+                dazhao_effect.transform.localPosition = Vector3.zero;
             }
             else
             {
-                dazhao_efeect.SetActive(true);
+                dazhao_effect.SetActive(true);
             }
 
             // At 1 s: sound, robot placed where the effect is, then the effect hidden.
@@ -89,12 +89,12 @@ public class BossItem : MonoBehaviour
                 if (tuoluo_s)
                 {
                     tuoluo_s.SetActive(true);
-                    tuoluo_s.transform.position = dazhao_efeect.transform.position;
+                    tuoluo_s.transform.position = dazhao_effect.transform.position;
                 }
 
-                if (dazhao_efeect)
+                if (dazhao_effect)
                 {
-                    dazhao_efeect.SetActive(false);
+                    dazhao_effect.SetActive(false);
                 }
             });
 
@@ -144,7 +144,7 @@ public class BossItem : MonoBehaviour
     /// Unity screen y starts at the bottom and FairyGUI's at the top, hence the flip. The bar is
     /// centred 150 px above the boss.
     /// </summary>
-    private void UptateSetXY()
+    private void UpdateSetXY()
     {
         Vector3 targetWorldPosition = transform.position;
         Vector3 position = Camera.main.WorldToScreenPoint(targetWorldPosition);
@@ -194,7 +194,7 @@ public class BossItem : MonoBehaviour
         movement.y = 0;
         transform.position += movement;
         transform.Rotate(new Vector3(0, Time.deltaTime * 600, 0), Space.Self);
-        UptateSetXY();
+        UpdateSetXY();
     }
 
     private void OnCollisionEnter(Collision other)
@@ -243,7 +243,7 @@ public class BossItem : MonoBehaviour
         // Top config keys are the level plus 1000, the same offset TuoLuoItem uses. The other
         // object must carry a TuoLuoItem.
         int drag_level = other.gameObject.GetComponent<TuoLuoItem>().drag_level + 1000;
-        MainPanel.Instace.OnUpdataBossBlood(DataManager.cgf_tuoluobase[drag_level].Attack);
+        MainPanel.Instance.OnUpdateBossBlood(DataManager.cfg_tuoluobase[drag_level].Attack);
         // Victory only once stored health is strictly below zero. The dying boss turns its
         // collider off, so contacts in the 0.26 s before it is destroyed count no more kills.
         if (PlayerPrefs.GetFloat(DataEvents.Data_boss_blood) < 0)

@@ -79,7 +79,7 @@ public class DataManager
     public static int AUTO_BUY_DIAMOND = 10;//免费x个钻石
     public static int BOSS_DIE_DIAMOND = 2;//boss死亡掉落钻石数
     public static int SHOW_FULL_ADS_TIME = 60;//自动全屏时间
-    public static Dictionary<int, TuoLuoBase> cgf_tuoluobase = new Dictionary<int, TuoLuoBase>();//陀螺数据库
+    public static Dictionary<int, TuoLuoBase> cfg_tuoluobase = new Dictionary<int, TuoLuoBase>();//陀螺数据库
     public static Dictionary<int, TaskData> cfg_taskdata = new Dictionary<int, TaskData>();//每日任务数据库
     public static Dictionary<int, BossBase> cfg_bossdata = new Dictionary<int, BossBase>();//boss数据
     public static Dictionary<int, GuideBase> cfg_guidedata = new Dictionary<int, GuideBase>();
@@ -90,10 +90,10 @@ public class DataManager
     {
         // Defaults must be written before income is computed, which reads every slot key.
         TuoLuoBaseData();
-        // Configs must load before OnGetAllIcome, which looks up each slot's income by id.
+        // Configs must load before OnGetAllIncome, which looks up each slot's income by id.
         OnJsonInit();
         OnBuyNumberInit();
-        OnGetAllIcome();
+        OnGetAllIncome();
     }
 
     //基础数据
@@ -221,7 +221,7 @@ public class DataManager
         }
     }
     //计算保存生产总收益
-    public static int OnGetAllIcome()
+    public static int OnGetAllIncome()
     {
         // Sums Income of every occupied slot; an empty board still yields 10 so offline income is
         // never zero.
@@ -233,7 +233,7 @@ public class DataManager
             {
                 // Stored levels are 1-based, so + 1000 gives the config id; a level missing from
                 // config throws.
-                _income += DataManager.cgf_tuoluobase[int.Parse(tuoluoid[0]) + 1000].Income;
+                _income += DataManager.cfg_tuoluobase[int.Parse(tuoluoid[0]) + 1000].Income;
             }
         }
         _income = _income == 0 ? 10 : _income;
@@ -346,7 +346,7 @@ public class DataManager
         int _number = PlayerPrefs.GetInt(DataEvents.Data_buy_gold_ + tuoluoid);
         // Price = Gold × BeiLv^count, e.g. 100 × 1.2^3 = 172.8 → 172; float math then truncates to
         // int.
-        return (int)(cgf_tuoluobase[tuoluoid].Gold * Mathf.Pow(cgf_tuoluobase[tuoluoid].BeiLv, _number));
+        return (int)(cfg_tuoluobase[tuoluoid].Gold * Mathf.Pow(cfg_tuoluobase[tuoluoid].BeiLv, _number));
     }
 
     /// <summary>
@@ -389,7 +389,7 @@ public class DataManager
             DataJsonRoot _dataJson = JsonConvert.DeserializeObject<DataJsonRoot>(_data);
             foreach (var item in _dataJson.TuoLuoBase)
             {
-                cgf_tuoluobase.Add(item.ID, item);
+                cfg_tuoluobase.Add(item.ID, item);
             }
         }
         string _data2 = Resources.Load(ResPath.taskdataPath).ToString();

@@ -4,11 +4,11 @@ using UnityEngine;
 public class MainBoxUI : BasePanel
 {
     public int beisu;
-    public MainBoxUI(string packageName, UIPanelType uiPanelTypeype, UIManager uiManager) : base(packageName, uiPanelTypeype, uiManager)
+    public MainBoxUI(string packageName, UIPanelType uiPanelType, UIManager uiManager) : base(packageName, uiPanelType, uiManager)
     {
     }
 
-    protected override void OnInitPannel()
+    protected override void OnInitPanel()
     {
         // Plain claim pays the stored box diamonds once; an interstitial plays first only after
         // enough game time has passed.
@@ -46,7 +46,7 @@ public class MainBoxUI : BasePanel
     private void OnFinishAds()
     {
         ToOtherPanel(UIPanelType.MainUI);
-        MainPanel.Instace.AddDiamondAnimaod(PlayerPrefs.GetInt(DataEvents.Data_boss_box_diamond)* beisu);
+        MainPanel.Instance.AddDiamondAnim(PlayerPrefs.GetInt(DataEvents.Data_boss_box_diamond)* beisu);
         PlayerPrefs.SetInt(DataEvents.Data_boss_box_diamond, 0);
     }
     protected override void OnHide()

@@ -11,16 +11,16 @@ public partial class MainPanel : BasePanel
     public bool isAutoMerge;
     public float total_time;
 
-    public static MainPanel Instace;
+    public static MainPanel Instance;
 
     public GButton btn_auto;
     public Transition t_auto;
 
     bool isAutoComplete;
     bool isAutoFire;
-    public MainPanel(string packageName, UIPanelType uiPanelTypeype, UIManager uiManager) : base(packageName, uiPanelTypeype, uiManager)
+    public MainPanel(string packageName, UIPanelType uiPanelType, UIManager uiManager) : base(packageName, uiPanelType, uiManager)
     {
-        Instace = this;
+        Instance = this;
     }
 
     public GButton btn_buy;
@@ -34,7 +34,7 @@ public partial class MainPanel : BasePanel
 
     GButton btn_guide2;
 
-    protected override void OnInitPannel()
+    protected override void OnInitPanel()
     {
      
 
@@ -185,13 +185,13 @@ public partial class MainPanel : BasePanel
         if (MergeManager.instance.isCheckPos() >= 0)
         {
             int leftlevel = level < 0 ? GetBuyinfo() : level;
-            BigInteger glod = BigInteger.Parse(DataManager.OnChangeGold(0));
+            BigInteger gold = BigInteger.Parse(DataManager.OnChangeGold(0));
             // Buy prices are keyed by level plus 1000, e.g. level 3 uses key 1003.
             int num_level = leftlevel + 1000;
 
             if (leftlevel > 0)
             {
-                if (state==1&&glod >= DataManager.OnGetTuoLuoBuyGold(num_level))
+                if (state==1&&gold >= DataManager.OnGetTuoLuoBuyGold(num_level))
                 {
                     OnGetGold(-DataManager.OnGetTuoLuoBuyGold(num_level));
                     DataManager.OnUpdateTuoLuoBuyNumber(num_level);
@@ -223,7 +223,7 @@ public partial class MainPanel : BasePanel
     /// </summary>
     public void OnGetGold(BigInteger gold) {
        
-        btn_gold.title = MathChange.OnChangeGlodNumber( DataManager.OnChangeGold( gold));
+        btn_gold.title = MathChange.OnChangeGoldNumber( DataManager.OnChangeGold( gold));
         if (gold>0)
         {
             btn_gold.GetTransition("t_scale").Play();
@@ -249,7 +249,7 @@ public partial class MainPanel : BasePanel
                 int num_level = i + 1000;
                 if (num_level >= 1001 && mygold >= DataManager.OnGetTuoLuoBuyGold(num_level))
                 {
-                    btn_buy.title = MathChange.OnChangeGlodNumber( DataManager.OnGetTuoLuoBuyGold(num_level) + "");
+                    btn_buy.title = MathChange.OnChangeGoldNumber( DataManager.OnGetTuoLuoBuyGold(num_level) + "");
                     btn_buy.GetChild("title").visible = true;
                     btn_buy.GetChild("ads").visible = false;
                     btn_buy.icon = "ui://Res_Common/" + (i);
@@ -269,7 +269,7 @@ public partial class MainPanel : BasePanel
             btn_buy.GetChild("ads").visible = false;
             btn_buy.GetChild("title").visible = true;
         }
-        btn_buy.title = MathChange.OnChangeGlodNumber(DataManager.OnGetTuoLuoBuyGold(leftlevel + 1000)+"");
+        btn_buy.title = MathChange.OnChangeGoldNumber(DataManager.OnGetTuoLuoBuyGold(leftlevel + 1000)+"");
         btn_buy.icon = "ui://Res_Common/" + (leftlevel);
         return leftlevel;
     }
@@ -277,7 +277,7 @@ public partial class MainPanel : BasePanel
     /// blood is damage dealt; remaining health is saved and the bar shows remaining over total for
     /// this level.
     /// </summary>
-    public void OnUpdataBossBlood(float blood) {
+    public void OnUpdateBossBlood(float blood) {
 
         int level = PlayerPrefs.GetInt(DataEvents.Data_boss_level);
         contentPane.GetChild("txt_level").text =  level.ToString();
@@ -297,7 +297,7 @@ public partial class MainPanel : BasePanel
             }
            
             PlayerPrefs.SetInt(DataEvents.Data_boss_level, level+1);        
-            OnAniamDiamond();
+            OnAnimDiamond();
             // Next boss spawns after a 5 second delay so the diamond animation can play.
             GTween.DelayedCall(5f).OnComplete(() =>
             {            
@@ -307,7 +307,7 @@ public partial class MainPanel : BasePanel
         }
     }
 
-    public void OnAniamDiamond()
+    public void OnAnimDiamond()
     {
         // Boss diamonds go to the box, not to the wallet; MainBoxUI pays them out.
         AddBoxDiamond(DataManager.BOSS_DIE_DIAMOND);
@@ -323,7 +323,7 @@ public partial class MainPanel : BasePanel
             com.Dispose();
         });
     }
-    public void AddDiamondAnimaod(int addDiamond)
+    public void AddDiamondAnim(int addDiamond)
     {
         GComponent com = UIPackage.CreateObject("Res_Common", "AnimDiamond").asCom;
         GRoot.inst.AddChild(com);

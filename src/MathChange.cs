@@ -9,7 +9,7 @@ public static class MathChange
    /// <summary>
    /// Input must be a decimal integer string; BigInteger.Parse throws otherwise.
    /// </summary>
-   public static string OnChangeGlodNumber(string strTotal)
+   public static string OnChangeGoldNumber(string strTotal)
     {
 
         //100000 100t 103t

@@ -21,7 +21,7 @@ public class Mergeitem : MonoBehaviour
         glevel_icon = UIPackage.CreateObject("MainUI", "level_icon").asButton;
         glevel_icon.title = level.ToString();
         glevel_icon.name = pos.ToString();
-        glevel_icon.onClick.Add(() => MainPanel.Instace.OnOpenUpgrade(glevel_icon));
+        glevel_icon.onClick.Add(() => MainPanel.Instance.OnOpenUpgrade(glevel_icon));
         effect_select = GameObject.Instantiate(
                                     Resources.Load<GameObject>("Effect/haveComponet"));
         effect_select.transform.SetParent(this.transform);

@@ -99,7 +99,7 @@ public class ModelDrage : MonoBehaviour
         {
             PlayerPrefs.SetString(DataEvents.Data_TL_ + i, stageTL_list[i] + "#" + 0);
         }
-        DataManager.OnGetAllIcome();
-        MainPanel.Instace.OnRefreshData();
+        DataManager.OnGetAllIncome();
+        MainPanel.Instance.OnRefreshData();
     }
 }

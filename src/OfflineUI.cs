@@ -8,15 +8,15 @@ public class OfflineUI : BasePanel
     /// Static; the amount is set elsewhere before this panel is shown.
     /// </summary>
     public static BigInteger total_gold;
-    public OfflineUI(string packageName, UIPanelType uiPanelTypeype, UIManager uiManager) : base(packageName, uiPanelTypeype, uiManager)
+    public OfflineUI(string packageName, UIPanelType uiPanelType, UIManager uiManager) : base(packageName, uiPanelType, uiManager)
     {
     }
 
-    protected override void OnInitPannel()
+    protected override void OnInitPanel()
     {
         contentPane.GetChild("btn_get").onClick.Add(() =>
         {
-            MainPanel.Instace.OnGetGold(total_gold);
+            MainPanel.Instance.OnGetGold(total_gold);
 
             ToOtherPanel(UIPanelType.MainUI);
             OnSendTipBoxUI("成功领取");
@@ -34,7 +34,7 @@ public class OfflineUI : BasePanel
     private void OnAdsFinish()
     {
         // The ad reward pays three times the offline gold.
-        MainPanel.Instace.OnGetGold( total_gold*3);
+        MainPanel.Instance.OnGetGold( total_gold*3);
         ToOtherPanel(UIPanelType.MainUI);
     }
     protected override void OnShown()

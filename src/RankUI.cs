@@ -5,10 +5,10 @@ public class RankUI : BasePanel
 {
     private GList list_rank;
 
-    public RankUI(string packageName, UIPanelType uiPanelTypeype, UIManager uiManager) : base(packageName, uiPanelTypeype, uiManager)
+    public RankUI(string packageName, UIPanelType uiPanelType, UIManager uiManager) : base(packageName, uiPanelType, uiManager)
     {
     }
-    protected override void OnInitPannel()
+    protected override void OnInitPanel()
     {
         contentPane.GetChild("btn_back").onClick.Add(() =>
         {
@@ -121,24 +121,24 @@ public class RankUI : BasePanel
             {
                 Debug.Log("ranks ====  合成==" + data.RewardNumber);
                 PlayerPrefs.SetString(DataEvents.Data_today_task_ + index, "2#500");
-                MainPanel.Instace.OnGetDiamond(data.RewardNumber);
+                MainPanel.Instance.OnGetDiamond(data.RewardNumber);
             }
             else if (data.showType == 0)
             {
                 Debug.Log("ranks ====  广告==" + data.RewardNumber);
                 PlayerPrefs.SetString(DataEvents.Data_today_task_ + index, "2#500");
-                MainPanel.Instace.OnGetDiamond(data.RewardNumber);
+                MainPanel.Instance.OnGetDiamond(data.RewardNumber);
             }
             else if (data.showType == 2)
             {
                 // The level key is read back from the row label written during rendering.
                 PlayerPrefs.SetString(DataEvents.Data_today_level_ + comitem.GetChild("txt_level").text, "2#1");
                 Debug.Log("ranks ====  关卡 " + comitem.GetChild("txt_level").text + "  rw=  " + data.RewardNumber);
-                MainPanel.Instace.OnGetDiamond(data.RewardNumber);
+                MainPanel.Instance.OnGetDiamond(data.RewardNumber);
             }
             list_rank.RefreshVirtualList();
             // Short delay so the money labels refresh after the diamond update.
-            OnUpdataMoney(0.1f);
+            OnUpdateMoney(0.1f);
         });
     }
 
@@ -147,17 +147,17 @@ public class RankUI : BasePanel
 
         AdsManager.Instance.UI_ShowBanner();
         OnTop();
-        OnUpdataMoney(0);
+        OnUpdateMoney(0);
         OnScaleShow();
         list_rank.RefreshVirtualList();
 
     }
-    public void OnUpdataMoney(float _time)
+    public void OnUpdateMoney(float _time)
     {
         GTween.DelayedCall(_time).OnComplete(() =>
         {
 
-            contentPane.GetChild("btn_gold").asButton.title = MathChange.OnChangeGlodNumber(  DataManager.OnChangeGold(0));
+            contentPane.GetChild("btn_gold").asButton.title = MathChange.OnChangeGoldNumber(  DataManager.OnChangeGold(0));
             contentPane.GetChild("btn_diamond").asButton.title = DataManager.OnChangeDiamond(0) +"";
         });
     }

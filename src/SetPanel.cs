@@ -3,12 +3,12 @@ using UnityEngine;
 
 public class SetPanel : BasePanel
 {
-    public SetPanel(string packageName, UIPanelType uiPanelTypeype, UIManager uiManager) : base(packageName, uiPanelTypeype, uiManager)
+    public SetPanel(string packageName, UIPanelType uiPanelType, UIManager uiManager) : base(packageName, uiPanelType, uiManager)
     {
     }
     GButton btn_audio;
     GButton btn_vitate;
-    protected override void OnInitPannel()
+    protected override void OnInitPanel()
     {
         contentPane.GetChild("btn_close").onClick.Add(() =>
         {
@@ -21,19 +21,19 @@ public class SetPanel : BasePanel
             Debug.Log("btn_audio= " + btn_audio.selected);
             // Stored state is inverted: 1 means on, which shows as an unselected button.
             PlayerPrefs.SetInt(DataEvents.Data_audio_state, btn_audio.selected ? 0: 1);
-            OnChengAudioVitate();
+            OnChangeAudioVitate();
         });
         btn_vitate.onChanged.Add(() => {
 
             Debug.Log("btn_vitate= " + btn_vitate.selected);
             PlayerPrefs.SetInt(DataEvents.Data_vitate_state, btn_vitate.selected ? 0 : 1);
-            OnChengAudioVitate();
+            OnChangeAudioVitate();
         });
     }
     protected override void OnShown()
     {
         OnScaleShow();
-        OnChengAudioVitate();
+        OnChangeAudioVitate();
         AdsManager.Instance.UI_ShowBanner();
     }
     protected override void OnHide()
@@ -44,7 +44,7 @@ public class SetPanel : BasePanel
     /// Syncs buttons from saved state; the audio value also starts or stops playback, while
     /// vibration only updates the button.
     /// </summary>
-    void OnChengAudioVitate() {
+    void OnChangeAudioVitate() {
         if (PlayerPrefs.GetInt(DataEvents.Data_audio_state) == 1)
         {
             btn_audio.selected = false;

@@ -19,11 +19,11 @@ public class ShopPanel : BasePanel
     /// and to the ad row's id when its ad is started.
     /// </summary>
     private int ads_tuoluoId=0;//广告购买的机甲
-    public ShopPanel(string packageName, UIPanelType uiPanelTypeype, UIManager uiManager) : base(packageName, uiPanelTypeype, uiManager)
+    public ShopPanel(string packageName, UIPanelType uiPanelType, UIManager uiManager) : base(packageName, uiPanelType, uiManager)
     {
 
     }
-    protected override void OnInitPannel()
+    protected override void OnInitPanel()
     {
         ///临时设置测试
         contentPane.GetChild("btn_diamond_free").asButton.title = DataManager.AUTO_BUY_DIAMOND.ToString();
@@ -45,22 +45,22 @@ public class ShopPanel : BasePanel
     {
         // Converts the stored config id to the 1-based level BuyTuoLuo takes, mode 0 as for an ad
         // purchase.
-        MainPanel.Instace.BuyTuoLuo(ads_tuoluoId - 1000, 0, 0);
+        MainPanel.Instance.BuyTuoLuo(ads_tuoluoId - 1000, 0, 0);
         list_shops.RefreshVirtualList();
         // The short delay lets the purchase write currency before the labels re-read the stored
         // totals.
-        OnUpdataMoney(0.1f);
+        OnUpdateMoney(0.1f);
     }
     private void OnAdsFinishGold()
     {
 
-        MainPanel.Instace.OnGetGold((BigInteger)DataManager.OnAddShopGold());
-        OnUpdataMoney(0.1f);
+        MainPanel.Instance.OnGetGold((BigInteger)DataManager.OnAddShopGold());
+        OnUpdateMoney(0.1f);
     }
     private void OnAdsFinishDiamond()
     {
-        MainPanel.Instace.OnGetDiamond(DataManager.AUTO_BUY_DIAMOND);
-        OnUpdataMoney(0.1f);
+        MainPanel.Instance.OnGetDiamond(DataManager.AUTO_BUY_DIAMOND);
+        OnUpdateMoney(0.1f);
     }
     /// <summary>
     /// Row index 0 maps to config id 1001, so id = 1001 + index and the shown level is index + 1.
@@ -70,8 +70,8 @@ public class ShopPanel : BasePanel
         GComponent _item = obj as GComponent;
         Controller c_state = _item.GetController("c_state");
         int _tuoluoId = 1001 + index;
-        JsonConfigs.TuoLuoBase _tuoLuoBase = DataManager.cgf_tuoluobase[_tuoluoId];
-        _item.GetChild("txt_gold").text = MathChange.OnChangeGlodNumber(DataManager.OnGetTuoLuoBuyGold(_tuoluoId).ToString());
+        JsonConfigs.TuoLuoBase _tuoLuoBase = DataManager.cfg_tuoluobase[_tuoluoId];
+        _item.GetChild("txt_gold").text = MathChange.OnChangeGoldNumber(DataManager.OnGetTuoLuoBuyGold(_tuoluoId).ToString());
         _item.GetChild("txt_diamond").text = _tuoLuoBase.Diamond.ToString();
         _item.GetChild("txt_index").text = (index+1).ToString();
         _item.GetChild("icon").asLoader.url = ResAddress.TL_icon + (index+1);
@@ -120,10 +120,10 @@ public class ShopPanel : BasePanel
                 }
                 else
                 {
-                    if (MainPanel.Instace.BuyTuoLuo(_tuoluoId - 1000, c_state.selectedIndex, _tuoLuoBase.Diamond))
+                    if (MainPanel.Instance.BuyTuoLuo(_tuoluoId - 1000, c_state.selectedIndex, _tuoLuoBase.Diamond))
                         OnSendTipBoxUI("购买成功");
                     list_shops.RefreshVirtualList();
-                    OnUpdataMoney(0.1f);
+                    OnUpdateMoney(0.1f);
 
                 }
                 Debug.Log("可以购买==" + c_state.selectedIndex);
@@ -138,18 +138,18 @@ public class ShopPanel : BasePanel
     /// <summary>
     /// Refreshes the gold and diamond labels after the delay by adding zero to the stored totals.
     /// </summary>
-    public void OnUpdataMoney(float _time)
+    public void OnUpdateMoney(float _time)
     {
         GTween.DelayedCall(_time).OnComplete(delegate ()
         {
-            contentPane.GetChild("btn_gold").asButton.title = MathChange.OnChangeGlodNumber(DataManager.OnChangeGold(0));
+            contentPane.GetChild("btn_gold").asButton.title = MathChange.OnChangeGoldNumber(DataManager.OnChangeGold(0));
             contentPane.GetChild("btn_diamond").asButton.title = DataManager.OnChangeDiamond(0).ToString();
         });
     }
     protected override void OnShown()
     {
         OnTop();
-        OnUpdataMoney(0);
+        OnUpdateMoney(0);
         OnScaleShow();
         //列表相关
         merge_max = DataManager.GetMergeMax() + 1000;//用户当前最大层数
@@ -163,7 +163,7 @@ public class ShopPanel : BasePanel
         list_shops.itemRenderer = RenderListItemMerge;
         // One row per level, giving ids 1001 to 1000 + TUOLUO_MAX_LEVEL.
         list_shops.numItems = DataManager.TUOLUO_MAX_LEVEL;
-        contentPane.GetChild("btn_gold_free").asButton.title = MathChange.OnChangeGlodNumber(DataManager.OnAddShopGold().ToString());
+        contentPane.GetChild("btn_gold_free").asButton.title = MathChange.OnChangeGoldNumber(DataManager.OnAddShopGold().ToString());
         AdsManager.Instance.UI_ShowBanner();
         
     }

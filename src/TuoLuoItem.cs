@@ -35,14 +35,14 @@ public class TuoLuoItem : MonoBehaviour
         gameObject.transform.localScale = Vector3.one * 1.5f;
         // Reward per hit is fixed at spawn: Income times 1 to 4 (5 is excluded), truncated. Income
         // 12.5 times 3 gives 37.
-        gold = (int) (DataManager.cgf_tuoluobase[drag_level + 1000].Income * Random.Range(1, 5));
+        gold = (int) (DataManager.cfg_tuoluobase[drag_level + 1000].Income * Random.Range(1, 5));
         GameObject wofang = (GameObject) Instantiate(Resources.Load(ResPath.wofang_tuowei));
         wofang.transform.SetParent(transform);
         wofang.transform.localPosition = Vector3.zero;
         Destroy(gameObject, DataManager.JUMP_MONEY_TIME);
     }
 
-    private void UptateSetXY()
+    private void UpdateSetXY()
     {
         // Each hit makes its own "+gold" label. It rises 200 px over 1 s, and the gold is credited
         // only when that tween completes.
@@ -60,7 +60,7 @@ public class TuoLuoItem : MonoBehaviour
             gcom_bar.position = tweener.value.vec2;
         }).OnComplete(() =>
         {
-            MainPanel.Instace.OnGetGold(gold);
+            MainPanel.Instance.OnGetGold(gold);
             gcom_bar.Dispose();
         });
     }
@@ -110,7 +110,7 @@ public class TuoLuoItem : MonoBehaviour
                 GameObject prefabs = (GameObject)Instantiate(Resources.Load(ResPath.pengzhuang_huohua));
                 prefabs.transform.position = other.contacts[0].point;
                 Destroy(prefabs, 1f);
-                UptateSetXY();
+                UpdateSetXY();
             }
         }
     }

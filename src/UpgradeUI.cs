@@ -12,12 +12,12 @@ public class UpgradeUI : BasePanel
     private GButton btn_down = null;
     private GButton btn_up = null;
     private string at_tuoluo_level;
-    public UpgradeUI(string packageName, UIPanelType uiPanelTypeype, UIManager uiManager) : base(packageName, uiPanelTypeype, uiManager)
+    public UpgradeUI(string packageName, UIPanelType uiPanelType, UIManager uiManager) : base(packageName, uiPanelType, uiManager)
     {
 
     }
 
-    protected override void OnInitPannel()
+    protected override void OnInitPanel()
     {
 
         ///临时设置测试
@@ -30,7 +30,7 @@ public class UpgradeUI : BasePanel
         contentPane.GetChild("btn_ads").onClick.Add(delegate () {
             InputManager.Instance.game_Time = 0f;
             AdsManager.Instance.GameShowReward(DataEvents.Event_ads_upgrade);//观看广告事件
-            Debug.Log("pos = "+ MainPanel.Instace.at_upgrade_merge_btn.name + "  level="+ MainPanel.Instace.at_upgrade_merge_btn.title);
+            Debug.Log("pos = "+ MainPanel.Instance.at_upgrade_merge_btn.name + "  level="+ MainPanel.Instance.at_upgrade_merge_btn.title);
             ToOtherPanel(UIPanelType.MainUI);
         }) ;
 
@@ -40,7 +40,7 @@ public class UpgradeUI : BasePanel
     protected override void OnShown()
     {
         // The slot button title holds the level as text, so it must parse as an integer below.
-        at_tuoluo_level = MainPanel.Instace.at_upgrade_merge_btn.title;
+        at_tuoluo_level = MainPanel.Instance.at_upgrade_merge_btn.title;
         btn_down.icon = ResAddress.TL_icon + at_tuoluo_level;
         btn_down.title = at_tuoluo_level;
         // The upgraded level is always the current level plus one, e.g. "7" shows icon 8.

@@ -26,17 +26,17 @@ public class DataManagerTests : IClassFixture<DataStart>
         Assert.Equal(1, PlayerPrefs.GetInt(DataEvents.Data_boss_level));
         Assert.Equal(1, PlayerPrefs.GetInt(DataEvents.Data_audio_state));
         Assert.Equal(1, PlayerPrefs.GetInt(DataEvents.Data_vitate_state));
-        Assert.Equal(15, DataManager.cgf_tuoluobase.Count);
+        Assert.Equal(15, DataManager.cfg_tuoluobase.Count);
         Assert.True(DataManager.cfg_taskdata.Count > 0);
         Assert.Equal(1000, DataManager.cfg_bossdata.Count);
         Assert.Empty(DataManager.cfg_guidedata);
-        Assert.Equal(DataManager.cgf_tuoluobase[1001].Income.ToString(), PlayerPrefs.GetString(DataEvents.Data_shouyi_money));
+        Assert.Equal(DataManager.cfg_tuoluobase[1001].Income.ToString(), PlayerPrefs.GetString(DataEvents.Data_shouyi_money));
     }
 
     [Fact]
     public void BuyPriceRisesByBeiLvPerPurchaseAndShopGoldFollowsTheBestLevel()
     {
-        var top = DataManager.cgf_tuoluobase[1002];
+        var top = DataManager.cfg_tuoluobase[1002];
         PlayerPrefs.SetInt(DataEvents.Data_buy_gold_ + 1002, 0);
         Assert.Equal(top.Gold, DataManager.OnGetTuoLuoBuyGold(1002));
         DataManager.OnUpdateTuoLuoBuyNumber(1002);
@@ -68,7 +68,7 @@ public class FormatTests
     [InlineData("2000000000000000000000000000000", "999.9ae")]
     public void GoldNumberUsesItsUnitBand(string gold, string shown)
     {
-        Assert.Equal(shown, MathChange.OnChangeGlodNumber(gold));
+        Assert.Equal(shown, MathChange.OnChangeGoldNumber(gold));
     }
 
     [Theory]
