@@ -40,11 +40,10 @@ using UnityEngine;
     /// <returns></returns>
     public static BigInteger DateStringFromNow(string dt)
     {
-        string TimeStampStr = dt;
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
         // Appending seven zeros turns seconds into 100-ns ticks, e.g. "1000" becomes
         // 10,000,000,000 ticks, or 1000 s. Non-numeric input throws.
-        long lTime = long.Parse(TimeStampStr + "0000000");
+        long lTime = long.Parse(dt + "0000000");
         System.TimeSpan toNow = new TimeSpan(lTime);
         System.DateTime targetDt = startTime.Add(toNow);
         TimeSpan ts = System.DateTime.Now - targetDt;
@@ -132,7 +131,7 @@ using UnityEngine;
     public static string OnDaoJiShi(int seconds)
     {
         // Both reads take UTC now, so count is about seconds.
-        int count = (int)(GetLiftTimes(seconds) - GetTimeStamp());
+        int count = (int)(GetLeftTimes(seconds) - GetTimeStamp());
         if (count > 0)
         {
             // The leading space is part of the returned text. Zero or less gives an empty string.
@@ -147,20 +146,16 @@ using UnityEngine;
     }
     public static double GetTimeStamp()//时间戳
     {
-        double MilliSeconds = 0;
         DateTime StartTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-        // Whole UTC seconds since 1970, unlike the local-time methods above.
-        MilliSeconds = (DateTime.UtcNow - StartTime).TotalSeconds;
-        return MilliSeconds;
+        // UTC seconds since 1970, unlike the local-time methods above.
+        return (DateTime.UtcNow - StartTime).TotalSeconds;
     }
 
-    public static double GetLiftTimes(int seconds)//道具剩余时间
+    public static double GetLeftTimes(int seconds)//道具剩余时间
     {
-        double MilliSeconds = 0;
         DateTime StartTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 
-        MilliSeconds = (DateTime.UtcNow - StartTime).TotalSeconds + seconds;
-        return MilliSeconds;
+        return (DateTime.UtcNow - StartTime).TotalSeconds + seconds;
     }
     /// <summary>
     /// 获取礼拜
