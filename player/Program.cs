@@ -59,7 +59,7 @@ public static class Program
         new GameObject("onofflight").transform.SetParent(lights.transform);
         lights.AddComponent<lights>();
         GameObject board = new GameObject("MergeManager");
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < DataManager.MERGE_MAX_POS; i++)
         {
             GameObject slot = new GameObject("TaiZi" + i) { tag = "TaiZi" };
             slot.transform.SetParent(board.transform);

@@ -252,7 +252,7 @@ public partial class MainPanel : BasePanel
                     btn_buy.title = MathChange.OnChangeGoldNumber( DataManager.OnGetTuoLuoBuyGold(num_level) + "");
                     btn_buy.GetChild("title").visible = true;
                     btn_buy.GetChild("ads").visible = false;
-                    btn_buy.icon = "ui://Res_Common/" + (i);
+                    btn_buy.icon = ResAddress.TL_icon + i;
                     return i;
                 }
             }
@@ -270,7 +270,7 @@ public partial class MainPanel : BasePanel
             btn_buy.GetChild("title").visible = true;
         }
         btn_buy.title = MathChange.OnChangeGoldNumber(DataManager.OnGetTuoLuoBuyGold(leftlevel + 1000)+"");
-        btn_buy.icon = "ui://Res_Common/" + (leftlevel);
+        btn_buy.icon = ResAddress.TL_icon + leftlevel;
         return leftlevel;
     }
     /// <summary>

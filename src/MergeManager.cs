@@ -89,7 +89,7 @@ public class MergeManager : MonoBehaviour
     void OnDeleteTuoLuo()
     {
         // The upper bound is exclusive, so slots 0 to 11 are picked. An empty slot only logs.
-        int randomnumber = UnityEngine.Random.Range(0, 12);
+        int randomnumber = UnityEngine.Random.Range(0, DataManager.MERGE_MAX_POS);
         if (dic_tuoluo.ContainsKey(randomnumber))
         {
             Destroy(dic_tuoluo[randomnumber]);
@@ -253,7 +253,7 @@ public class MergeManager : MonoBehaviour
         {
             isAutoBattle = false;
             //云台发射数量大于5时候，自动暂停
-            if (InputManager.Instance.fireNumber <= 5)
+            if (InputManager.Instance.fireNumber <= DataManager.FIRE_NUMBER)
             {
                 // Only the first top not yet launched is used, and the break stops after it.
                 foreach (KeyValuePair<int, GameObject> item in dic_tuoluo)
