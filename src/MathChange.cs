@@ -51,40 +51,40 @@ public static class MathChange
         //ab
         else if (num > 1000000000000000000)
         {
-            long charNum = num.ToString().Length - ((long)1000000000000000000).ToString().Length + 1;
+            long charNum = num.ToString().Length - 1000000000000000000.ToString().Length + 1;
             string numStr = num.ToString().Insert((int)charNum, ".");
             return numStr.Substring(0, (int)charNum + 2) + "ab";
         }
         else if (num > 1000000000000000)
         {
-            long charNum = num.ToString().Length - ((long)1000000000000000).ToString().Length + 1;
+            long charNum = num.ToString().Length - 1000000000000000.ToString().Length + 1;
             string numStr = num.ToString().Insert((int)charNum, ".");
             return numStr.Substring(0, (int)charNum + 2) + "aa";
         }//t
         else if (num > 1000000000000)
         {
-            long charNum = num.ToString().Length - ((long)1000000000000).ToString().Length + 1;
+            long charNum = num.ToString().Length - 1000000000000.ToString().Length + 1;
             string numStr = num.ToString().Insert((int)charNum, ".");
             return numStr.Substring(0, (int)charNum + 2) + "t";
         }
         //b
         else if (num > 1000000000)
         {
-            long charNum = num.ToString().Length - ((long)1000000000).ToString().Length + 1;
+            long charNum = num.ToString().Length - 1000000000.ToString().Length + 1;
             string numStr = num.ToString().Insert((int)charNum, ".");
             return numStr.Substring(0, (int)charNum + 2) + "b";
         }
         //m
         else if (num > 1000000)
         {
-            long charNum = num.ToString().Length -((long)1000000).ToString().Length +1;
+            long charNum = num.ToString().Length -1000000.ToString().Length +1;
             string numStr = num.ToString().Insert((int)charNum, ".");
             return numStr.Substring(0, (int)charNum + 2) + "m";
         }
         //k
         else if (num >1000)
         {
-            long charNum = num.ToString().Length - ((long)1000).ToString().Length + 1;
+            long charNum = num.ToString().Length - 1000.ToString().Length + 1;
             string numStr = num.ToString().Insert((int)charNum, ".");
             // Example: 12345 has 5 digits, charNum 2, "12.345", cut to "12.3k". The checks use >,
             // so exactly 1000 falls through and prints "1000".

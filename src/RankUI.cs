@@ -63,7 +63,7 @@ public class RankUI : BasePanel
                 taskInfo = PlayerPrefs.GetString(DataEvents.Data_today_task_ + index).Split('#');
                 taskInfo[1] = PlayerPrefs.GetInt(DataEvents.Data_hc_number) + "";
                 comitem.GetChild("txt_bar").text = "(" + taskInfo[1] + "/" + data.Count + ")";            
-                comitem.GetChild("bar").asProgress.value = float.Parse(taskInfo[1]) / ((float)data.Count) * 100;
+                comitem.GetChild("bar").asProgress.value = float.Parse(taskInfo[1]) / data.Count * 100;
             }
           else   if (data.showType == 0)
             {
@@ -71,7 +71,7 @@ public class RankUI : BasePanel
                 taskInfo = PlayerPrefs.GetString(DataEvents.Data_today_task_ + index).Split('#');
                 taskInfo[1] = PlayerPrefs.GetInt(DataEvents.Data_ads_number) + "";
                 comitem.GetChild("txt_bar").text = "(" + taskInfo[1] + "/" + data.Count + ")";
-                comitem.GetChild("bar").asProgress.value = float.Parse(taskInfo[1]) / ((float)data.Count) * 100;
+                comitem.GetChild("bar").asProgress.value = float.Parse(taskInfo[1]) / data.Count * 100;
             }
            
 
@@ -101,11 +101,11 @@ public class RankUI : BasePanel
                 {
                     comitem.GetChild("txt_des").text = string.Format(data.Des,i*3);
                     btn_get.title = data.RewardNumber.ToString();
-                    btn_get.enabled = int.Parse(level_info[1]) > 0 ? true : false;
+                    btn_get.enabled = int.Parse(level_info[1]) > 0;
                     
                     comitem.GetChild("txt_bar").text = "(" + level_info[1] + "/" + 1 + ")";
                   
-                    comitem.GetChild("bar").asProgress.value = float.Parse(level_info[1]) / ((float)1) * 100;
+                    comitem.GetChild("bar").asProgress.value = float.Parse(level_info[1]) * 100;
                     comitem.GetChild("txt_level").text = (i*3).ToString();
 
                     break;

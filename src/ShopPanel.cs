@@ -54,7 +54,7 @@ public class ShopPanel : BasePanel
     private void OnAdsFinishGold()
     {
 
-        MainPanel.Instance.OnGetGold((BigInteger)DataManager.OnAddShopGold());
+        MainPanel.Instance.OnGetGold(DataManager.OnAddShopGold());
         OnUpdateMoney(0.1f);
     }
     private void OnAdsFinishDiamond()
