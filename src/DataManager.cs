@@ -402,7 +402,7 @@ public class DataManager
             }
         }
         string _data3 = Resources.Load(ResPath.bossdataPath).ToString();
-        if (_data2 != null)
+        if (_data3 != null)
         {
             DataJsonRoot _dataJson = JsonConvert.DeserializeObject<DataJsonRoot>(_data3);
             foreach (var item in _dataJson.BossBase)
