@@ -6,7 +6,7 @@ public class MergeTaiZiPos : MonoBehaviour
     /// Equals this slot's index in MergeManager.stageList.
     /// </summary>
     public int PosIndex;
-    public void OnActiveColler(bool isState)
+    public void OnActiveCollider(bool isState)
     {
         GetComponent<BoxCollider>().enabled = isState;
     }
